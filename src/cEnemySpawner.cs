@@ -33,6 +33,7 @@ public class cEnemySpawner : MonoBehaviour
             curentTime = Time.time;
             Instantiate(enemyPrefab, transform.position, transform.rotation, parent);
             ++currentCount;
+            RandomizeTime();
         }
     }
 
