@@ -1,0 +1,41 @@
+using Lorvevo;
+using UnityEngine;
+using Xunit;
+
+public class BulletTests
+{
+    [Fact]
+    public void AShotBulletDamagesWhatItHitsButNeverItsShooter()
+    {
+        GameObject shooter = null;
+        GameObject target = null;
+        GameObject shield = null;
+        Scene.Load(() =>
+        {
+            GameObject prefabs = Build.Object("Prefabs", null, Vector3.zero);
+            prefabs.SetActive(false);
+            cBullet bullet = Build.Object("Bullet", prefabs.transform, Vector3.zero).AddComponent<cBullet>();
+            bullet.hitLayer = 1 << 12;
+            bullet.gameObject.AddComponent<Rigidbody>();
+            shooter = Build.Character("Shooter", null, Vector3.zero, 12);
+            Build.Senses(shooter, 0, 0, 0, bullet.gameObject);
+            target = Build.Character("Target", null, new Vector3(0f, 0f, 10f), 12);
+            shield = Build.Box("Shield", shooter.transform, new Vector3(0f, 1.5f, 3f), Vector3.one, 12).gameObject;
+            shield.AddComponent<cBodyPartHealth>();
+            shield.SetActive(false);
+        });
+        Host.Wait(0.1f);
+
+        shooter.GetComponent<cGun>().Shoot();
+        Host.Wait(1f);
+        Assert.Equal(90f, Build.Get(target.GetComponent<cHealth>(), "health"));
+        Assert.Empty(Object.FindObjectsOfType<cBullet>());
+
+        shield.SetActive(true);
+        shooter.GetComponent<cGun>().Shoot();
+        Host.Wait(1f);
+        Assert.Equal(100f, Build.Get(shooter.GetComponent<cHealth>(), "health"));
+        Assert.Equal(90f, Build.Get(target.GetComponent<cHealth>(), "health"));
+        Assert.Empty(Object.FindObjectsOfType<cBullet>());
+    }
+}
