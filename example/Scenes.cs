@@ -24,6 +24,8 @@ public static class Scenes
 
     public static void Level()
     {
+        // Made first, so that its clicks cast through the camera as the player last saw it.
+        GameObject manager = new GameObject("GameManager");
         GameObject lore = Inactive("Lore");
         GameObject characterPanel = Inactive("CharacterPanel");
         GameObject winPanel = Inactive("WinPanel");
@@ -43,17 +45,15 @@ public static class Scenes
         cPlayerCtrl playerCtrl = player.AddComponent<cPlayerCtrl>();
 
         GameObject prefabs = Inactive("Prefabs");
-        var bullet = Build.Object("Bullet", prefabs.transform, Vector3.zero).AddComponent<cBullet>();
-        bullet.hitLayer = (1 << Player) | (1 << Guards) | (1 << Enemies) | (1 << Obstacle);
-        bullet.gameObject.AddComponent<Rigidbody>();
+        GameObject bullet = Build.Bullet(prefabs.transform, (1 << Player) | (1 << Guards) | (1 << Enemies) | (1 << Obstacle));
         GameObject enemy = Build.Character("Enemy", prefabs.transform, Vector3.zero, Enemies);
-        Build.Senses(enemy, (1 << Player) | (1 << Guards), 1 << Obstacle, 1 << Cover, bullet.gameObject);
+        Build.Senses(enemy, (1 << Player) | (1 << Guards), 1 << Obstacle, 1 << Cover, bullet);
         enemy.AddComponent<cEnemyCotroller>();
 
         foreach ((string name, float x) in new[] { ("Guard1", -2f), ("Guard2", 2f) })
         {
             GameObject guard = Build.Character(name, null, new Vector3(x, 0f, 2f), Guards);
-            Build.Senses(guard, 1 << Enemies, 1 << Obstacle, 1 << Cover, bullet.gameObject);
+            Build.Senses(guard, 1 << Enemies, 1 << Obstacle, 1 << Cover, bullet);
             guard.AddComponent<cGuardCtrl>();
         }
 
@@ -72,7 +72,6 @@ public static class Scenes
         cameraObject.AddComponent<cCamCtrl>();
         cameraObject.AddComponent<cCamCtrlTopDown>();
 
-        GameObject manager = new GameObject("GameManager");
         cGameManager gameManager = manager.AddComponent<cGameManager>();
         Build.Set(gameManager, "player", playerCtrl);
         Build.Set(gameManager, "cam", cameraObject.GetComponent<Camera>());
