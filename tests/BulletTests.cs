@@ -12,19 +12,14 @@ public class BulletTests
         GameObject shield = null;
         Scene.Load(() =>
         {
-            GameObject prefabs = Build.Object("Prefabs", null, Vector3.zero);
-            prefabs.SetActive(false);
-            cBullet bullet = Build.Object("Bullet", prefabs.transform, Vector3.zero).AddComponent<cBullet>();
-            bullet.hitLayer = 1 << 12;
-            bullet.gameObject.AddComponent<Rigidbody>();
             shooter = Build.Character("Shooter", null, Vector3.zero, 12);
-            Build.Senses(shooter, 0, 0, 0, bullet.gameObject);
+            Build.Senses(shooter, 0, 0, 0, Scene.BulletPrefab(1 << 12));
             target = Build.Character("Target", null, new Vector3(0f, 0f, 10f), 12);
             shield = Build.Box("Shield", shooter.transform, new Vector3(0f, 1.5f, 3f), Vector3.one, 12).gameObject;
             shield.AddComponent<cBodyPartHealth>();
             shield.SetActive(false);
         });
-        Host.Wait(0.1f);
+        Host.Wait(0.5f);
 
         shooter.GetComponent<cGun>().Shoot();
         Host.Wait(1f);
