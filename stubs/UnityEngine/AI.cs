@@ -5,7 +5,6 @@ namespace UnityEngine.AI
     public struct NavMeshHit
     {
         public Vector3 position { get; internal set; }
-        public float distance { get; internal set; }
         public bool hit { get; internal set; }
     }
 
@@ -18,7 +17,7 @@ namespace UnityEngine.AI
         {
             float distance = Mathf.Abs(sourcePosition.y);
             hit = distance <= maxDistance
-                ? new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z), distance = distance, hit = true }
+                ? new NavMeshHit { position = new Vector3(sourcePosition.x, 0f, sourcePosition.z), hit = true }
                 : default;
             return hit.hit;
         }
@@ -27,6 +26,7 @@ namespace UnityEngine.AI
     public class NavMeshAgent : Behaviour
     {
         Vector3 currentVelocity;
+        Vector3 destination;
 
         public float speed { get; set; } = 3.5f;
         public float angularSpeed { get; set; } = 120f;
@@ -34,7 +34,6 @@ namespace UnityEngine.AI
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
         public float remainingDistance { get; private set; }
-        public Vector3 destination { get; private set; }
         public Vector3 velocity => isActiveAndEnabled ? currentVelocity : Vector3.zero;
 
         public bool SetDestination(Vector3 target)

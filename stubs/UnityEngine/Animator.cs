@@ -13,6 +13,7 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
+        [System.NonSerialized]
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 
         public bool applyRootMotion { get; set; }

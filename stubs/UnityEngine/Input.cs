@@ -6,7 +6,6 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0,
         Alpha1 = 49,
         Alpha2 = 50,
     }

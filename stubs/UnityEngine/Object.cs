@@ -176,7 +176,6 @@ namespace UnityEngine
         public Transform transform { get; }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -264,7 +263,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
-        public string tag => gameObject.tag;
 
         public override string name
         {
