@@ -58,8 +58,9 @@ public static class Scenes
         }
 
         GameObject spawner = Build.Object("EnemySpawner", null, new Vector3(25f, 0f, 25f));
-        Build.Set(spawner.AddComponent<cEnemySpawner>(), "enemyPrefab", enemy);
-        Build.Set(spawner.GetComponent<cEnemySpawner>(), "maxCount", 3);
+        cEnemySpawner enemySpawner = spawner.AddComponent<cEnemySpawner>();
+        Build.Set(enemySpawner, "enemyPrefab", enemy);
+        Build.Set(enemySpawner, "maxCount", 3);
         spawner.SetActive(false);
         BoxCollider ambush = Build.Box("AmbushZone", null, new Vector3(15f, 1f, 0f), new Vector3(4f, 2f, 4f), 0, true);
         cTriggerOnPlayerReach trigger = ambush.gameObject.AddComponent<cTriggerOnPlayerReach>();
