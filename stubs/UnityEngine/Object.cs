@@ -47,7 +47,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            return Engine.objects.Where(go => go.activeInHierarchy).SelectMany(go => go.components).OfType<T>().FirstOrDefault(c => c);
+            return FindObjectsOfType<T>().FirstOrDefault();
         }
 
         public static T[] FindObjectsOfType<T>() where T : Object

@@ -181,7 +181,8 @@ namespace UnityEngine
             return hitInfo.collider;
         }
 
-        static IEnumerable<Collider> Colliders(int layerMask, bool triggers)
+        /// <summary>The colliders on active objects of those layers.</summary>
+        internal static List<Collider> Colliders(int layerMask, bool triggers)
         {
             return Engine.objects.Where(go => go.activeInHierarchy && (layerMask & (1 << go.layer)) != 0)
                 .SelectMany(go => go.components.OfType<Collider>()).Where(c => triggers || !c.isTrigger).ToList();
