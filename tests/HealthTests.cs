@@ -31,6 +31,11 @@ public class HealthTests
         Assert.True(character.GetComponent<cCharCtrl>().IsAlive);
         Assert.True(cognition.IsAlerted);
         Assert.Equal(attacker.transform.position, cognition.LastTargetPosition);
+        // The alert lasts the cooldown of 10 s.
+        Host.Wait(9.8f);
+        Assert.True(cognition.IsAlerted);
+        Host.Wait(0.4f);
+        Assert.False(cognition.IsAlerted);
 
         body.SendMessage("DealDamage", hit);
         Assert.False(character.GetComponent<cCharCtrl>().IsAlive);

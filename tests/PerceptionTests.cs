@@ -38,16 +38,44 @@ public class PerceptionTests
         Assert.Equal(seen ? target.transform.Find("Chest").gameObject : null, cognition.AimTarget);
     }
 
-    [Theory]
-    [InlineData(1f, true)]
-    [InlineData(0.1f, false)]
-    public void ALoudCharacterAlertsAListeningAgentWithoutBecomingItsTarget(float amplitude, bool alerted)
+    [Fact]
+    public void AnAgentTargetsTheCharacterOfAChildColliderWithoutAChestBoneAndTellsWhetherItFacesTheAgent()
     {
         cAgentCognition cognition = null;
+        GameObject target = null;
         Scene.Load(() =>
         {
             cognition = Watcher();
-            GameObject noisy = Build.Character("Noisy", null, new Vector3(0f, 0f, -2f), Watched);
+            target = Build.Object("Target", null, new Vector3(0f, 0f, 10f), Watched);
+            target.AddComponent<Animator>();
+            target.AddComponent<cHealth>();
+            target.AddComponent<CharExposedInfo>();
+            Build.Object("Head", target.transform, new Vector3(0f, 1.7f, 10f));
+            Build.Box("Body", target.transform, new Vector3(0f, 1f, 10f), new Vector3(0.8f, 2f, 0.8f), Watched);
+        });
+        Host.Wait(0.3f);
+
+        Assert.Equal(target, cognition.Target);
+        Assert.Null(cognition.AimTarget);
+        Assert.Equal(target.transform.position, cognition.LastTargetPosition);
+        Assert.True(cognition.IsAlerted);
+        Assert.False(cognition.CanTargetSeeMe);
+        target.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+        Assert.True(cognition.CanTargetSeeMe);
+    }
+
+    [Theory]
+    [InlineData(1f, -2f, true, false)]
+    [InlineData(0.1f, -2f, false, false)]
+    [InlineData(1f, 2f, true, true)]
+    public void ALoudCharacterAlertsAListeningAgentAndIsItsTargetOnlyInView(float amplitude, float z, bool alerted, bool targeted)
+    {
+        cAgentCognition cognition = null;
+        GameObject noisy = null;
+        Scene.Load(() =>
+        {
+            cognition = Watcher();
+            noisy = Build.Character("Noisy", null, new Vector3(0f, 0f, z), Watched);
             AudioClip clip = AudioClip.Create("steps", 44100, 1, 44100, false);
             clip.SetData(Enumerable.Repeat(amplitude, 44100).ToArray(), 0);
             AudioSource voice = Build.Object("Voice", noisy.transform, Vector3.zero).AddComponent<AudioSource>();
@@ -57,8 +85,8 @@ public class PerceptionTests
         Host.Wait(0.3f);
 
         Assert.Equal(alerted, cognition.IsAlerted);
-        Assert.Equal(alerted ? new Vector3(0f, 0f, -2f) : Vector3.zero, cognition.LastTargetPosition);
-        Assert.Null(cognition.Target);
+        Assert.Equal(alerted ? new Vector3(0f, 0f, z) : Vector3.zero, cognition.LastTargetPosition);
+        Assert.Equal(targeted ? noisy : null, cognition.Target);
     }
 
     [Theory]

@@ -40,9 +40,9 @@ namespace Lorvevo
 
 		public GameObject GetBone(HumanBodyBones bone) {
 			if (animator) {
-				// GetBoneTransform returns null for bones that are not mapped, such as on a
-				// non-humanoid rig, and then this line throws.
-				return animator.GetBoneTransform(bone).gameObject;
+				// GetBoneTransform returns null for bones that are not mapped, such as an optional
+				// chest bone, and then this returns null too.
+				return animator.GetBoneTransform(bone)?.gameObject;
 			}
 			return null;
 		}

@@ -24,6 +24,7 @@ namespace Lorvevo {
 		private Vector3 centerTestPoint = Vector3.zero;
 		private Vector3 centerDistVec = Vector3.zero;
 		private float remainingCooldown;
+		private float lastCooldownTime;
 		private RaycastHit hit;
 		public CharExposedInfo Enemy { get; private set; }
 		public Vector3 LastEnemyPosition { get; private set; } = Vector3.zero;
@@ -73,11 +74,10 @@ namespace Lorvevo {
 			btmDistVec = btmTestPoint - eye.Position;
 			float btmDist = btmDistVec.magnitude;
 
-			// Hearing comes before the cover and cone checks. A loud enemy alerts the agent but is
-			// still rejected as a visible target, so it never becomes Enemy from sound alone.
+			// Hearing comes before the cover and cone checks. A loud enemy alerts the agent and then
+			// goes through the same checks, so it becomes Enemy only when it is also seen.
 			if (canHear && charExposedInfo.GetAudibility(self.transform) >= hearingThreshold) {
 				Alert(charExposedInfo.transform.position);
-				return false;
 			}
 
 			//check if the enemy is hidden behind another collider
@@ -134,7 +134,7 @@ namespace Lorvevo {
 		private void SelectEnemy(System.Collections.Generic.List<GameObject> list) {
 			// Only list[0] is used. The list holds objects that passed IsValid, so the first
 			// living visible enemy wins, whatever its distance.
-			Enemy = list[0]?.GetComponent<CharExposedInfo>();//we only select the first valid enemy we can see, for now
+			Enemy = list[0]?.GetComponentInParent<CharExposedInfo>();//we only select the first valid enemy we can see, for now
 		}
 
 		private void SelectAimTarget() {
@@ -146,7 +146,8 @@ namespace Lorvevo {
 			EnemyVisible = true;
 			SelectEnemy(list);
 			SelectAimTarget();
-			// Enemy is read without a null check, so list[0] must carry a CharExposedInfo.
+			// Enemy is read without a null check: list[0] passed IsValid, so it or a parent carries a
+			// CharExposedInfo.
 			LastEnemyPosition = Enemy.transform.position;
 			remainingCooldown = coolDown;
 		}
@@ -166,9 +167,11 @@ namespace Lorvevo {
 		}
 
 		private void UpdateCooldown() {
+			// Detection runs once every updateInterval, so the time since the last run is taken off.
 			if (!EnemyVisible) {
-				remainingCooldown = Mathf.Max(remainingCooldown - Time.deltaTime, 0.0f);
+				remainingCooldown = Mathf.Max(remainingCooldown - (Time.time - lastCooldownTime), 0.0f);
 			}
+			lastCooldownTime = Time.time;
 		}
 	}
 
@@ -232,11 +235,10 @@ namespace Lorvevo {
 					CharExposedInfo targetCharInfo = Target.GetComponent<CharExposedInfo>();
 					if (targetCharInfo != null) {
 						if (eye != null) {
-							Vector3 dir = targetCharInfo.GetBone(HumanBodyBones.Head).transform.forward;
-							// Compares the target's head forward vector with this agent's eye
-							// through eye.AngleTo, with 150 as the cutoff in the same units
-							// AngleTo returns.
-							if (eye.AngleTo(dir) < 150) { return true; }
+							Transform head = targetCharInfo.GetBone(HumanBodyBones.Head).transform;
+							// The angle in degrees between the target's head forward vector and the
+							// direction from its head to this agent's eye, with 150 as the cutoff.
+							if (Vector3.Angle(head.forward, eye.Position - head.position) < 150) { return true; }
 						}
 					}
 				}
