@@ -33,4 +33,20 @@ public class BulletTests
         Assert.Equal(90f, Build.Get(target.GetComponent<cHealth>(), "health"));
         Assert.Empty(Object.FindObjectsOfType<cBullet>());
     }
+
+    [Fact]
+    public void APooledBulletKeepsItsSpeedWithinTheVariationOverReuse()
+    {
+        GameObject bullet = null;
+        Scene.Load(() => bullet = Build.Bullet(null, 0));
+        bullet.GetComponent<cBullet>().Init(bullet.transform, 10f, true);
+
+        for (int i = 0; i < 1000; i++)
+        {
+            bullet.SetActive(false);
+            bullet.SetActive(true);
+            float speed = bullet.GetComponent<Rigidbody>().velocity.magnitude;
+            Assert.InRange(speed, 18.9f, 21.1f);
+        }
+    }
 }

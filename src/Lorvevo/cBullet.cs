@@ -27,6 +27,7 @@ namespace Lorvevo
 
 		private Transform  shooter	 = null;
 		private float      damageValue;
+		private float      currentSpeed;
 		private bool       isPooled      = false;
 
 		private Rigidbody  rigidBody     = null;
@@ -37,12 +38,12 @@ namespace Lorvevo
 		private void OnEnable() {
 			startPosition = transform.position;
 			lastPosition = transform.position;
-			// Each enable adds up to ±speedVariotion of the current speed. On a pooled bullet this
-			// drift builds up from one reuse to the next, since speed is never reset.
-			speed += Random.Range(speed * -speedVariotion, speed * speedVariotion);
+			// Each enable picks a speed within ±speedVariotion of the configured speed, so a pooled
+			// bullet never drifts from one reuse to the next.
+			currentSpeed = speed + Random.Range(speed * -speedVariotion, speed * speedVariotion);
 			rigidBody = GetComponent<Rigidbody>();
 			if (rigidBody) {
-				rigidBody.velocity = speed * transform.forward;
+				rigidBody.velocity = currentSpeed * transform.forward;
 			}
 
 			lineRenderer = GetComponent<LineRenderer>();
@@ -56,7 +57,7 @@ namespace Lorvevo
 		private void Update() {
 			if (lineRenderer) {
 				lineRenderer.SetPosition(0, transform.position);
-				lineRenderer.SetPosition(1, transform.position - transform.forward * speed * Time.deltaTime * trailLength);
+				lineRenderer.SetPosition(1, transform.position - transform.forward * currentSpeed * Time.deltaTime * trailLength);
 			}
 
 			RaycastHit hit;
