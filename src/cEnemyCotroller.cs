@@ -44,8 +44,12 @@ public class cEnemyCotroller : cNpcCtrl
     {
         NavMeshHit result;
         // The offset is 0 to 1 on X and Z times attackDistance. For example, 0.5 and 0.3 with 20
-        // give 10 and 6, then snap to the NavMesh within 4 units.
-        NavMesh.SamplePosition(cognition.LastTargetPosition + new Vector3(Random.Range(0f, 1f), 0f, Random.Range(0f, 1f)) * attackDistance , out result, 4f, NavMesh.AllAreas);
+        // give 10 and 6, then snap to the NavMesh within 4 units; with no NavMesh there the enemy
+        // stays where it is.
+        if (!NavMesh.SamplePosition(cognition.LastTargetPosition + new Vector3(Random.Range(0f, 1f), 0f, Random.Range(0f, 1f)) * attackDistance , out result, 4f, NavMesh.AllAreas))
+        {
+            return transform.position;
+        }
         return result.position;
     }
 

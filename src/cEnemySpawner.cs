@@ -26,9 +26,9 @@ public class cEnemySpawner : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Spawning continues while the count is at or below maxCount, so a maxCount of 10 allows
-        // 11 spawns.
-        if (Time.time - curentTime > spawnInterval && maxCount >= currentCount)
+        // Spawning continues while the count is below maxCount, so a maxCount of 10 allows 10
+        // spawns.
+        if (Time.time - curentTime > spawnInterval && maxCount > currentCount)
         {
             curentTime = Time.time;
             Instantiate(enemyPrefab, transform.position, transform.rotation, parent);

@@ -86,7 +86,7 @@ public class LevelTests
     }
 
     [Fact]
-    public void TheAmbushWakesTheSpawnerAfterItsDelayAndItSpawnsMaxCountPlusOne()
+    public void TheAmbushWakesTheSpawnerAfterItsDelayAndItSpawnsMaxCount()
     {
         Scene.Level();
         Scene.Run("move 15 0", "wait 4");
@@ -95,7 +95,7 @@ public class LevelTests
         var spawner = Scene.Find("EnemySpawner").GetComponent<cEnemySpawner>();
 
         Scene.Run("wait 20");
-        Assert.Equal(4, Object.FindObjectsOfType<cEnemyCotroller>().Length);
+        Assert.Equal(3, Object.FindObjectsOfType<cEnemyCotroller>().Length);
         Assert.True((float)Build.Get(spawner, "spawnInterval") > 2f);
     }
 

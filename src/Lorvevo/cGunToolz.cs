@@ -13,11 +13,11 @@ namespace Lorvevo {
 	public class Toolz
 	{
 		/// <summary>
-		/// Walks up at most 100 levels, starting with self. Passing the root throws on the next
-		/// step, because self becomes null.
+		/// Walks up at most 100 levels, starting with self, and stops past the root with the
+		/// default.
 		/// </summary>
 		public static T FindParentOfType<T>(Transform self) {
-			for (int i = 0; i < 100; ++i) {
+			for (int i = 0; i < 100 && self != null; ++i) {
 				T obj = self.GetComponent<T>();
 				if (obj != null) {
 					return obj;
