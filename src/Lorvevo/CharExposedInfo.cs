@@ -52,7 +52,7 @@ namespace Lorvevo
 		public float GetLoudness() {
 			float maxLoudness = 0;
 			for (int i = 0; i < audioSources.Length; ++i) {
-				maxLoudness = Mathf.Max(maxLoudness, GetLoadnessOf(audioSources[i], audioSamples));
+				maxLoudness = Mathf.Max(maxLoudness, GetLoudnessOf(audioSources[i], audioSamples));
 			}
 
 			return maxLoudness;
@@ -69,7 +69,7 @@ namespace Lorvevo
 			float maxAudibility = 0;
 			for (int i = 0; i < audioSources.Length; ++i) {
 				AudioSource audioSource = audioSources[i];
-				float loudness = GetLoadnessOf(audioSource, audioSamples);
+				float loudness = GetLoudnessOf(audioSource, audioSamples);
 
 				if (audioSource.rolloffMode == AudioRolloffMode.Logarithmic) {
 					loudness *= audioSource.volume / Mathf.Max(audioSource.minDistance, dist - audioSource.minDistance);
@@ -84,7 +84,7 @@ namespace Lorvevo
 			return maxAudibility;
 		}
 
-		private float GetLoadnessOf(AudioSource audioSource, float[] samples) {
+		private float GetLoudnessOf(AudioSource audioSource, float[] samples) {
 			float accum = 0;
 			if (audioSource.isPlaying) {
 				if (audioSource.clip.loadType != AudioClipLoadType.DecompressOnLoad) {
