@@ -68,7 +68,7 @@ namespace Lorvevo
 		public void TryToAdjustPosition() {
 			// Searches every NavMesh area within 0.5 units. If nothing is found the cover stays
 			// where it is and is drawn red.
-			if (NavMesh.SamplePosition(transform.position, out NavMeshHit info, samplingTolerance, ~0)) {
+			if (NavMesh.SamplePosition(transform.position, out NavMeshHit info, samplingTolerance, NavMesh.AllAreas)) {
 				isValid = true;
 				transform.position = info.position;
 			}
