@@ -51,7 +51,6 @@ public class cNpcCtrl : cCharCtrl
         Vector3 relativePos = target.position - transform.position;
         // Flattening the direction keeps the character upright.
         relativePos.y = 0f; // Target on the same level => angle = 0
-        Vector3 angle = Quaternion.LookRotation(relativePos, Vector3.up).eulerAngles;
         // With angularSpeed 120, the blend factor reaches 1 at frame times near 8 ms, so the turn
         // is close to instant.
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(relativePos, Vector3.up), Time.deltaTime * angularSpeed);
@@ -61,7 +60,6 @@ public class cNpcCtrl : cCharCtrl
     protected void RotateTowardsDir(Vector3 dir)
     {
         dir.y = 0f; // Target on the same level => angle = 0
-        Vector3 angle = Quaternion.LookRotation(dir, Vector3.up).eulerAngles;
         transform.rotation = Quaternion.Slerp(transform.rotation, Quaternion.LookRotation(dir, Vector3.up), Time.deltaTime * angularSpeed);
     }
 

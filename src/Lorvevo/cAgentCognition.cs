@@ -138,8 +138,7 @@ namespace Lorvevo {
 		}
 
 		private void SelectAimTarget() {
-			var charInfo = Enemy?.GetComponent<CharExposedInfo>();
-			AimTarget = charInfo?.GetBone(HumanBodyBones.Chest);
+			AimTarget = Enemy?.GetBone(HumanBodyBones.Chest);
 		}
 
 		private void VisibleTarget(System.Collections.Generic.List<GameObject> list) {
